@@ -6,21 +6,21 @@ using System;
 /// </summary>
 public static class ActionExtension
 {
-    public static ActionEventDispatcher RegisterActionEvent(ActionEnums.ActionID actionID, Action<object> callback)
+    public static ActionEventDispatcher RegisterActionEvent(this ActionEnums.ActionID actionID, Action<object> callback)
     {
         if (Singleton<ActionEventDispatcher>.InstanceAwake() == null) return null;
 
         return Singleton<ActionEventDispatcher>.Instance.RegisterEvent(actionID, callback);
     }
 
-    public static ActionEventDispatcher RemoveActionEvent(ActionEnums.ActionID actionID, Action<object> callback)
+    public static ActionEventDispatcher RemoveActionEvent(this ActionEnums.ActionID actionID, Action<object> callback)
     {
         if (Singleton<ActionEventDispatcher>.InstanceAwake() == null) return null;
 
         return Singleton<ActionEventDispatcher>.Instance.RemoveEvent(actionID, callback);
     }
 
-    public static ActionEventDispatcher PostActionEvent(ActionEnums.ActionID actionID, object param = null)
+    public static ActionEventDispatcher PostActionEvent(this ActionEnums.ActionID actionID, object param = null)
     {
         if (Singleton<ActionEventDispatcher>.InstanceAwake() == null) return null;
 

@@ -336,6 +336,7 @@ public class Inventory : Singleton<Inventory>
                     offset_position.y = begin_position.y - offset_position.y;
                     is_hold_equipment = true;
                     is_from_inventory = true;
+                    hold_level = hold_node.GetLevel();
                 }
                 else
                 {
@@ -703,6 +704,7 @@ public class Inventory : Singleton<Inventory>
                 is_touch_begin = false;
                 is_touch_drag = false;
                 is_hold_equipment = false;
+                this.hold_level = -1;
             }
 
             if (MessageExtension.IsEnabledInformationEquipment())

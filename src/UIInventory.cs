@@ -1,6 +1,6 @@
-using AudioEnums;
+using static AudioEnums;
 
-using GearEnum;
+using static GearEnum;
 
 using TMPro;
 using UnityEngine;

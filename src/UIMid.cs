@@ -1,4 +1,4 @@
-using AudioEnums;
+using static AudioEnums;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

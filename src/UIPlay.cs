@@ -1,6 +1,6 @@
-using AudioEnums;
+using static AudioEnums;
 using DG.Tweening;
-using PoolEnums;
+using static PoolEnums;
 
 using System.Collections.Generic;
 
