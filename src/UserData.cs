@@ -75,14 +75,13 @@ public class UserData : SingletonBase<UserData>
     public void RemoveEquipment(int level, TabInventoryId tab) => GetEquipmentArrayLevel(tab).Remove(level);
 
     /// <summary>
-    /// One entry of old_level becomes new_level; without one, an entry of new_level is added.
+    /// One entry of old_level becomes new_level.
     /// </summary>
     public void UpdateEquipment(int old_level, int new_level, TabInventoryId tab)
     {
         List<int> list = GetEquipmentArrayLevel(tab);
         int index = list.IndexOf(old_level);
         if (index >= 0) list[index] = new_level;
-        else list.Add(new_level);
     }
     #endregion
 
