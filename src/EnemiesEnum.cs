@@ -14,7 +14,6 @@ public static class EnemiesEnum
     /// </summary>
     public static PoolEnums.PoolGlobalId GetPoolId(int id)
     {
-        if (id <= 0) return PoolEnums.PoolGlobalId.Enemy_1;
-        return PoolEnums.PoolGlobalId.Enemy_2 + (Mathf.Min(id, 9) - 1);
+        return id == 0 ? PoolEnums.PoolGlobalId.Enemy_1 : PoolEnums.PoolGlobalId.Enemy_2 + (id - 1);
     }
 }

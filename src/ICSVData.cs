@@ -14,14 +14,7 @@ public class ICSVData<T>
     protected void InitData(string name)
     {
         rows.Clear();
-        TextAsset asset = Resources.Load<TextAsset>(name);
-        if (asset == null)
-        {
-            Debug.LogWarning("CSV not found: " + name);
-            return;
-        }
-
-        string[] lines = asset.text.Replace("\r", "").Split('\n');
+        string[] lines = Resources.Load<TextAsset>(name).text.Replace("\r", "").Split('\n');
         columns = lines[0].Split(',');
         for (int i = 1; i < lines.Length; i++)
         {
