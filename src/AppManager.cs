@@ -12,7 +12,7 @@ public class AppManager : Singleton<AppManager>
     private Armor[] armor;
     private Shield[] shields;
     private Trinket[] trinkets;
-    private EnemyRow[] enemies;
+    private EnemyData[] enemies;
     private EnemyLevelUp enemy_level_up;
     private BossLevelUp boss_level_up;
     private PlayerStats[] player_stats;
@@ -29,22 +29,6 @@ public class AppManager : Singleton<AppManager>
     private class Table<T>
     {
         public T[] data;
-    }
-
-    /// <summary>
-    /// A row of enemies.json: EnemyData's fields (EnemyData is not [Serializable], so JsonUtility
-    /// does not read it).
-    /// </summary>
-    [Serializable]
-    private class EnemyRow
-    {
-        public int id;
-        public int min_dmg;
-        public int max_dmg;
-        public int def;
-        public float spd;
-        public int hp;
-        public float block_change;
     }
 
     #region Unity
@@ -81,7 +65,7 @@ public class AppManager : Singleton<AppManager>
         armor = ReadTable<Armor>("armor");
         shields = ReadTable<Shield>("shields");
         trinkets = ReadTable<Trinket>("trinkets");
-        enemies = ReadTable<EnemyRow>("enemies");
+        enemies = ReadTable<EnemyData>("enemies");
         player_stats = ReadTable<PlayerStats>("PlayerStats");
         enemy_level_up = JsonUtility.FromJson<EnemyLevelUp>(ReadText("EnemyLevelUp"));
         boss_level_up = JsonUtility.FromJson<BossLevelUp>(ReadText("BossLevelUp"));
@@ -101,11 +85,11 @@ public class AppManager : Singleton<AppManager>
     public PlayerStats GetPlayerStats(int id) => GetRow(player_stats, id);
 
     /// <summary>
-    /// A new EnemyData from the 0-based row, with the current growth applied.
+    /// A copy of the 0-based row, with the current growth applied: the table itself never changes.
     /// </summary>
     public EnemyData GetDataEnemy(int id)
     {
-        EnemyRow row = GetRow(enemies, id);
+        EnemyData row = GetRow(enemies, id);
         EnemyLevelUp.LevelUpProperty growth = enemy_value_level_up;
         return new EnemyData
         {

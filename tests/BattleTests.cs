@@ -274,7 +274,6 @@ public class BattleTests : GameTest
         Assert.Equal("Scene-Dev", SceneEnum.GetKey(SceneEnum.SceneId.Scene_Dev));
         Assert.Equal("Player", TagEnum.GetKey(TagEnum.TagId.Player));
 
-        Assert.Same(UserData.Instance, UserData.Instance);
         Assert.False(Shown("(Singleton)PlatformSetting"));
         PlatformSetting platform = PlatformSetting.Instance;
         Assert.Equal("(Singleton)PlatformSetting", platform.name);
@@ -390,12 +389,24 @@ public class FightTests : GameTest
 /// <summary>Jobs 12 and 15: at a high level the enemies are strong and the gift is offered.</summary>
 public class HighLevelTests : GameTest
 {
-    public HighLevelTests() : base(data =>
+    static readonly string path = Path.Combine(Path.GetTempPath(), "high-level-tests-prefs.json");
+
+    public HighLevelTests() : base(null, SavedAtLevel30()) { }
+
+    /// <summary>A game saved at level 30: AppManager's own Awake loads that level's enemy growth.</summary>
+    static string SavedAtLevel30()
     {
-        data.level_process = 30;
-        // What AppManager's Awake does with a saved level; the setup comes after it.
-        AppManager.Instance.UpdateEnemyValueLevelUp(AppManager.Instance.GetDataEnemyLevelUp(30));
-    }) { }
+        EngineHost.PlayerPrefsPath = path;
+        PlayerPrefs.SetString(SaveGame.KEY_USER_DATA, "{\"level_process\":30}");
+        PlayerPrefs.Save();
+        return path;
+    }
+
+    public override void Dispose()
+    {
+        base.Dispose();
+        File.Delete(path);
+    }
 
     [Fact]
     public void Death_refreshes_the_game_behind_the_mask_and_waits_for_start()

@@ -57,7 +57,6 @@ namespace UnityEngine
         public float volume = 1f;
         public bool isPlaying { get; private set; }
 
-        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
         public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null) Console.WriteLine("[audio] " + clip.name); }
         public void Play() { if (clip == null) return; isPlaying = true; Console.WriteLine("[audio] " + clip.name); }
         public void Stop() => isPlaying = false;
@@ -86,7 +85,6 @@ namespace UnityEngine
         public static Vector3 mousePosition => mouse;
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
-        public static bool GetMouseButton(int button) => button == 0 && held;
         public static bool GetKeyDown(KeyCode key) => Array.IndexOf(keys, key) >= 0;
     }
 
@@ -94,7 +92,6 @@ namespace UnityEngine
     {
         public static void Log(object message) => Console.WriteLine(message);
         public static void LogWarning(object message) => Console.WriteLine("warning: " + message);
-        public static void LogError(object message) => Console.WriteLine("error: " + message);
     }
 
     public enum KeyCode

@@ -19,7 +19,6 @@ namespace UnityEngine
             NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals,
             TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { UnityFields } },
         };
-        static readonly JsonSerializerOptions pretty = new JsonSerializerOptions(options) { WriteIndented = true };
 
         // Only the fields Unity serializes (public or [SerializeField], not static, not [NonSerialized]); no properties.
         static void UnityFields(JsonTypeInfo info)
@@ -37,8 +36,7 @@ namespace UnityEngine
             if (info.CreateObject == null && !info.Type.IsAbstract) info.CreateObject = () => Object.NewInstance(info.Type);
         }
 
-        public static string ToJson(object obj) => ToJson(obj, false);
-        public static string ToJson(object obj, bool prettyPrint) => obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : options);
+        public static string ToJson(object obj) => obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), options);
         public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, options);
 
         // Fields present in the JSON replace the object's; the others keep their values.

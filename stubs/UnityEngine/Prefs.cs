@@ -12,12 +12,9 @@ namespace UnityEngine
         internal static string path;
 
         public static void SetInt(string key, int value) => data[key] = value;
-        public static void SetFloat(string key, float value) => data[key] = value;
         public static void SetString(string key, string value) => data[key] = value;
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => data.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key) => GetFloat(key, 0f);
-        public static float GetFloat(string key, float defaultValue) => data.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => data.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => data.ContainsKey(key);
@@ -38,7 +35,6 @@ namespace UnityEngine
                     switch (kv.Value)
                     {
                         case int i: w.WriteNumber("int", i); break;
-                        case float f: w.WriteNumber("float", f); break;
                         case string s: w.WriteString("string", s); break;
                     }
                     w.WriteEndObject();
@@ -52,7 +48,7 @@ namespace UnityEngine
             using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(path)))
                 foreach (JsonProperty p in doc.RootElement.EnumerateObject())
                     foreach (JsonProperty v in p.Value.EnumerateObject())
-                        data[p.Name] = v.Name == "int" ? v.Value.GetInt32() : v.Name == "float" ? (object)v.Value.GetSingle() : v.Value.GetString();
+                        data[p.Name] = v.Name == "int" ? v.Value.GetInt32() : (object)v.Value.GetString();
         }
     }
 }

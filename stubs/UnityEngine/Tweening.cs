@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 namespace DG.Tweening
 {
-    public enum Ease { Unset, Linear, InQuad, OutQuad, InOutQuad, InBack, OutBack, Flash }
+    public enum Ease { OutQuad, InBack, OutBack, Flash }
     public enum UpdateType { Normal, Late }
     public delegate void TweenCallback();
 
@@ -70,9 +70,7 @@ namespace DG.Tweening
             const float c1 = 1.70158f, c3 = c1 + 1f;
             switch (ease)
             {
-                case Ease.Linear: case Ease.Flash: return t;
-                case Ease.InQuad: return t * t;
-                case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
+                case Ease.Flash: return t;
                 case Ease.InBack: return c3 * t * t * t - c1 * t * t;
                 case Ease.OutBack: return 1f + c3 * (t - 1f) * (t - 1f) * (t - 1f) + c1 * (t - 1f) * (t - 1f);
                 default: return t * (2f - t);
