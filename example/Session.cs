@@ -37,10 +37,18 @@ public static class Session
         Mouse(new Vector3(x, y, 0), false);
     }
 
-    public static void Drag(float x1, float y1, float x2, float y2)
+    /// <summary>
+    /// A drag that doesn't let go: the next tap, drag or press goes on from there and lets go.
+    /// </summary>
+    public static void Hold(float x1, float y1, float x2, float y2)
     {
         Mouse(new Vector3(x1, y1, 0), true);
         for (int i = 1; i <= 5; i++) Mouse(new Vector3(x1 + (x2 - x1) * i / 5, y1 + (y2 - y1) * i / 5, 0), true);
+    }
+
+    public static void Drag(float x1, float y1, float x2, float y2)
+    {
+        Hold(x1, y1, x2, y2);
         Mouse(new Vector3(x2, y2, 0), false);
     }
 
@@ -102,6 +110,7 @@ public static class Session
             case "wait" when words.Length == 2: Wait(F(1)); return true;
             case "tap" when words.Length == 3: Tap(F(1), F(2)); return true;
             case "drag" when words.Length == 5: Drag(F(1), F(2), F(3), F(4)); return true;
+            case "hold" when words.Length == 5: Hold(F(1), F(2), F(3), F(4)); return true;
             case "press" when words.Length == 2: return Press(words[1]);
             case "key" when words.Length == 2: return Key(words[1]);
             case "show": Console.Write(Show()); return true;

@@ -772,6 +772,7 @@ public class Inventory : Singleton<Inventory>
                     }
 
                     is_hold_equipment = true;
+                    hold_level = hold_node.GetLevel();
                 }
 
                 if (MessageExtension.IsEnabledInformationEquipment())

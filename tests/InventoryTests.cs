@@ -223,15 +223,20 @@ public class InventoryTests : GameTest
     public void While_an_item_is_held_the_items_of_its_level_glow()
     {
         bool Glows(INode node) => node.transform.GetChild(0).gameObject.activeSelf;
-        Vector3 at = Find<Camera>().WorldToScreenPoint(Item(0).GetPosition());
-        EngineHost.SetInput(at, true);
-        Session.Wait(0.1f);
+        Vector2 from = Item(0).GetPosition();
+        Session.Hold(from.x, from.y, from.x + 0.3f, from.y);
         Assert.True(Glows(Item(1)));
         Assert.False(Glows(Item(2)));
 
-        EngineHost.SetInput(at, false);
-        Session.Wait(0.1f);
+        Session.Tap(from.x, from.y);
+        Session.Wait(0.5f);
         Assert.False(Glows(Item(0)) || Glows(Item(1)) || Glows(Item(2)));
+
+        // The worn level-1 weapon, held out of its bag slot.
+        Session.Hold(-3, 0, -3, -4);
+        Assert.Equal(1, Item(3).GetLevel());
+        Assert.True(Glows(Item(3)));
+        Assert.False(Glows(Item(0)));
     }
 
     [Fact]
