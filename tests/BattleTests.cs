@@ -397,7 +397,7 @@ public class HighLevelTests : GameTest
     static string SavedAtLevel30()
     {
         EngineHost.PlayerPrefsPath = path;
-        PlayerPrefs.SetString(SaveGame.KEY_USER_DATA, "{\"level_process\":30}");
+        PlayerPrefs.SetString(SaveGame.KEY_USER_DATA, JsonUtility.ToJson(new UserData { level_process = 30 }));
         PlayerPrefs.Save();
         return path;
     }
