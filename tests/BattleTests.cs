@@ -402,12 +402,6 @@ public class HighLevelTests : GameTest
         return path;
     }
 
-    public override void Dispose()
-    {
-        base.Dispose();
-        File.Delete(path);
-    }
-
     [Fact]
     public void Death_refreshes_the_game_behind_the_mask_and_waits_for_start()
     {
@@ -543,12 +537,6 @@ public class SavedGameTests : GameTest
     {
         File.Delete(path);
         return path;
-    }
-
-    public override void Dispose()
-    {
-        base.Dispose();
-        File.Delete(path);
     }
 
     static void StartAgain()

@@ -14,23 +14,27 @@ public abstract class GameTest : IDisposable
 {
     readonly TextWriter console = Console.Out;
     protected readonly StringWriter Output = new StringWriter();
+    readonly string player_prefs_path;
 
     protected GameTest() : this(null) { }
 
     protected GameTest(Action<UserData> setup, string player_prefs_path = null)
     {
         Console.SetOut(Output);
+        this.player_prefs_path = player_prefs_path;
         EngineHost.Reset();
         Session.Start(player_prefs_path);
         setup?.Invoke(UserData.Instance);
         Session.Wait(2.5f);
     }
 
-    public virtual void Dispose()
+    /// <summary>Also deletes the test's PlayerPrefs file, if it had one.</summary>
+    public void Dispose()
     {
         ADInterface.AnswerVideoForTests(false);
         EngineHost.Reset();
         Console.SetOut(console);
+        if (player_prefs_path != null) File.Delete(player_prefs_path);
     }
 
     protected static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
