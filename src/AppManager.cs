@@ -89,18 +89,8 @@ public class AppManager : Singleton<AppManager>
     /// </summary>
     public EnemyData GetDataEnemy(int id)
     {
-        EnemyData row = GetRow(enemies, id);
         EnemyLevelUp.LevelUpProperty growth = enemy_value_level_up;
-        return new EnemyData
-        {
-            id = row.id,
-            min_dmg = (int)(row.min_dmg * (1 + growth.dmg)),
-            max_dmg = (int)(row.max_dmg * (1 + growth.dmg)),
-            def = (int)(row.def * (1 + growth.def)),
-            spd = row.spd,
-            hp = (int)(row.hp * (1 + growth.hp)),
-            block_change = row.block_change
-        };
+        return GetRow(enemies, id).Grown(growth.dmg, growth.def, growth.hp);
     }
 
     /// <summary>

@@ -52,26 +52,10 @@ public class Enemy : MonoBehaviour, IEnemies
     #region IEnemies
     public void Init(EnemyData param, bool _is_boss)
     {
-        data = new EnemyData
-        {
-            id = param.id,
-            min_dmg = param.min_dmg,
-            max_dmg = param.max_dmg,
-            def = param.def,
-            spd = param.spd,
-            hp = param.hp,
-            block_change = param.block_change
-        };
         is_boss = _is_boss;
-
-        if (is_boss)
-        {
-            BossLevelUp boss = AppManager.Instance.GetDataBossLevelUp();
-            data.min_dmg = (int)(data.min_dmg * (1 + boss.dmg));
-            data.max_dmg = (int)(data.max_dmg * (1 + boss.dmg));
-            data.def = (int)(data.def * (1 + boss.def));
-            data.hp = (int)(data.hp * (1 + boss.hp));
-        }
+        // A copy: a boss's growth never changes the row handed in.
+        BossLevelUp boss = is_boss ? AppManager.Instance.GetDataBossLevelUp() : default;
+        data = param.Grown(boss.dmg, boss.def, boss.hp);
 
         hp = data.hp;
         time_attack = 0;

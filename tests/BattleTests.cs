@@ -292,6 +292,21 @@ public class BattleTests : GameTest
     }
 
     [Fact]
+    public void Rule_a_boss_grows_a_copy_of_its_row_by_the_boss_growth()
+    {
+        EnemyData row = AppManager.Instance.GetDataEnemy(0);
+        int hp = row.hp;
+        Enemy enemy = new GameObject("Enemy").AddComponent<Enemy>();
+        enemy.Init(row, true);
+        enemy.DoHit(hp);
+        Assert.False(enemy.IsEmptyHP()); // 24 hp × 1.2
+        Assert.Equal(hp, row.hp);
+        enemy.Init(row, false);
+        enemy.DoHit(hp);
+        Assert.True(enemy.IsEmptyHP());
+    }
+
+    [Fact]
     public void Rule_coin_split_into_pieces_that_add_up_to_the_value()
     {
         var added = new List<int>();
