@@ -396,7 +396,8 @@ public class GameManager : Singleton<GameManager>
 
     /// <summary>
     /// Throws if the pool has no enemy. Any previous enemy goes back to the pool before the new one
-    /// replaces it.
+    /// is taken from it, so a killed enemy that was already returned is never returned again after
+    /// the pool hands it out anew.
     /// </summary>
     public void InitEnemies(Vector3 _position, bool is_enable_boss)
     {
@@ -409,13 +410,13 @@ public class GameManager : Singleton<GameManager>
             id = bossId[UnityEngine.Random.Range(0, bossId.Length)] - 1;
         }
 
+        enemy?.ReturnToPool();
         Transform prefab = PoolGlobalExtension.GetPool(EnemiesEnum.GetPoolId(id), false);
         if (prefab == null)
         {
             throw new UnityException("Can not find enemies!!!");
         }
 
-        enemy?.ReturnToPool();
         enemy = prefab.GetComponent<IEnemies>();
         enemy.Init(AppManager.Instance.GetDataEnemy(id), is_enable_boss);
         prefab.position = _position;

@@ -732,7 +732,7 @@ public class Inventory : Singleton<Inventory>
                 is_touch_drag = true;
                 // Dragging from a bag on the character with nothing held pulls out the equipped
                 // item. A new icon is spawned at the character's current level for that category,
-                // and the slot and player are set to level 0.
+                // and the slot and player are set to level 0. An empty slot (level 0) gives nothing.
                 if (!is_hold_equipment)
                 {
                     TabInventoryId new_tab = _UiMid.GetBagInventoryId(begin_position);
@@ -759,6 +759,11 @@ public class Inventory : Singleton<Inventory>
                         case TabInventoryId.Weapons:
                             level = UserData.Instance.weapon_equipment_char_level;
                             break;
+                    }
+
+                    if (level <= 0)
+                    {
+                        return;
                     }
 
                     hold_node = InstanceEquipmentIcon(level, new_tab, drag_position);
@@ -833,15 +838,15 @@ public class Inventory : Singleton<Inventory>
 
     /// <summary>
     /// Spawns a box of the default craft level in the active tab. Returns false when the tab is
-    /// full or is None. The full check uses ==, so the counter must never skip past the cap (the
-    /// base maximum plus the purchased extra).
+    /// full or is None. Full is at or past the cap (the base maximum plus the purchased extra): an
+    /// item taken off the character goes into a full tab and passes it.
     /// </summary>
     public bool InstanceCraftItem()
     {
         switch (tab_inventory_id)
         {
             case TabInventoryId.Armor:
-                if (Contains.Inventory_armor_quantity ==
+                if (Contains.Inventory_armor_quantity >=
                     GameConfig.Instance.max_armor_in_inventory + Contains.Inventory_armor_quantity_added)
                 {
                     return false;
@@ -851,7 +856,7 @@ public class Inventory : Singleton<Inventory>
 
                 break;
             case TabInventoryId.Trinket:
-                if (Contains.Inventory_trinket_quantity ==
+                if (Contains.Inventory_trinket_quantity >=
                     GameConfig.Instance.max_trinket_in_inventory + Contains.Inventory_trinket_quantity_added)
                 {
                     return false;
@@ -861,7 +866,7 @@ public class Inventory : Singleton<Inventory>
 
                 break;
             case TabInventoryId.Shield:
-                if (Contains.Inventory_shield_quantity ==
+                if (Contains.Inventory_shield_quantity >=
                     GameConfig.Instance.max_shield_in_inventory + Contains.Inventory_shield_quantity_added)
                 {
                     return false;
@@ -871,7 +876,7 @@ public class Inventory : Singleton<Inventory>
 
                 break;
             case TabInventoryId.Weapons:
-                if (Contains.Inventory_weapon_quantity ==
+                if (Contains.Inventory_weapon_quantity >=
                     GameConfig.Instance.max_weapons_in_inventory + Contains.Inventory_weapon_quantity_added)
                 {
                     return false;
@@ -896,7 +901,7 @@ public class Inventory : Singleton<Inventory>
         switch (tab_inventory_id)
         {
             case TabInventoryId.Armor:
-                if (Contains.Inventory_armor_quantity ==
+                if (Contains.Inventory_armor_quantity >=
                     GameConfig.Instance.max_armor_in_inventory + Contains.Inventory_armor_quantity_added)
                 {
                     MessageExtension.MessageFullInventory(TabInventoryId.Armor);
@@ -905,7 +910,7 @@ public class Inventory : Singleton<Inventory>
 
                 break;
             case TabInventoryId.Trinket:
-                if (Contains.Inventory_trinket_quantity ==
+                if (Contains.Inventory_trinket_quantity >=
                     GameConfig.Instance.max_trinket_in_inventory + Contains.Inventory_trinket_quantity_added)
                 {
                     MessageExtension.MessageFullInventory(TabInventoryId.Trinket);
@@ -914,7 +919,7 @@ public class Inventory : Singleton<Inventory>
 
                 break;
             case TabInventoryId.Shield:
-                if (Contains.Inventory_shield_quantity ==
+                if (Contains.Inventory_shield_quantity >=
                     GameConfig.Instance.max_shield_in_inventory + Contains.Inventory_shield_quantity_added)
                 {
                     MessageExtension.MessageFullInventory(TabInventoryId.Shield);
@@ -923,7 +928,7 @@ public class Inventory : Singleton<Inventory>
 
                 break;
             case TabInventoryId.Weapons:
-                if (Contains.Inventory_weapon_quantity ==
+                if (Contains.Inventory_weapon_quantity >=
                     GameConfig.Instance.max_weapons_in_inventory + Contains.Inventory_weapon_quantity_added)
                 {
                     MessageExtension.MessageFullInventory(TabInventoryId.Weapons);
@@ -1642,16 +1647,16 @@ public class Inventory : Singleton<Inventory>
         switch (tab_inventory_id)
         {
             case TabInventoryId.Armor:
-                return Contains.Inventory_armor_quantity == GameConfig.Instance.max_armor_in_inventory +
+                return Contains.Inventory_armor_quantity >= GameConfig.Instance.max_armor_in_inventory +
                     Contains.Inventory_armor_quantity_added;
             case TabInventoryId.Shield:
-                return Contains.Inventory_shield_quantity == GameConfig.Instance.max_shield_in_inventory +
+                return Contains.Inventory_shield_quantity >= GameConfig.Instance.max_shield_in_inventory +
                     Contains.Inventory_shield_quantity_added;
             case TabInventoryId.Trinket:
-                return Contains.Inventory_trinket_quantity == GameConfig.Instance.max_trinket_in_inventory +
+                return Contains.Inventory_trinket_quantity >= GameConfig.Instance.max_trinket_in_inventory +
                     Contains.Inventory_trinket_quantity_added;
             case TabInventoryId.Weapons:
-                return Contains.Inventory_weapon_quantity == GameConfig.Instance.max_weapons_in_inventory +
+                return Contains.Inventory_weapon_quantity >= GameConfig.Instance.max_weapons_in_inventory +
                     Contains.Inventory_weapon_quantity_added;
         }
 

@@ -20,6 +20,11 @@ public class SceneInstance : MonoBehaviour
     }
 
 
+    private void OnDestroy()
+    {
+        BuildSetting.Instance.IsShowCopyrightEvent -= ChangeCopyright;
+    }
+
     private void ChangeCopyright(bool obj)
     {
         copyright.SetActive(obj);

@@ -22,6 +22,8 @@ public class UIBottom : MonoBehaviour
     [SerializeField] private RectTransform coinPos;
     Vector2 dimondDefaultPos;
 
+    private Action<object> refresh_gear_event;
+
     private float time_craft;
     private float max_time_craft;
 
@@ -49,7 +51,7 @@ public class UIBottom : MonoBehaviour
     }
 
     private void RegisterEvent() {
-        ActionExtension.RegisterActionEvent(ActionEnums.ActionID.RefreshGear, (object param) => {
+        ActionExtension.RegisterActionEvent(ActionEnums.ActionID.RefreshGear, refresh_gear_event = (object param) => {
             RefreshGear((int)param);
         });
         // Applies gear 1 once at start, since the event may not fire before the first craft cycle.
@@ -57,11 +59,7 @@ public class UIBottom : MonoBehaviour
     }
 
     private void RemoveEvent() {
-        // This lambda is a new delegate, not the one registered above, so removal only works if
-        // ActionExtension compares by something other than reference.
-        ActionExtension.RemoveActionEvent(ActionEnums.ActionID.RefreshGear, (object param) => {
-            RefreshGear((int)param);
-        });
+        ActionExtension.RemoveActionEvent(ActionEnums.ActionID.RefreshGear, refresh_gear_event);
     }
 
     /// <summary>

@@ -56,6 +56,8 @@ public class UIInventory : MonoBehaviour
 
     private Image image_icon_tab;
 
+    private System.Action<object> refresh_inventory_event, refresh_gear_event;
+
     [SerializeField] private Text text_Sold;
 
     [SerializeField] private GameObject soldTxtobj;
@@ -126,11 +128,11 @@ public class UIInventory : MonoBehaviour
     /// </summary>
     public void RegisterEvent()
     {
-        ActionEnums.ActionID.RefreshInventoryCount.RegisterActionEvent(delegate (object param)
+        ActionEnums.ActionID.RefreshInventoryCount.RegisterActionEvent(refresh_inventory_event = delegate (object param)
         {
             RefreshInventory((TabInventoryId)param);
         });
-        ActionEnums.ActionID.RefreshGear.RegisterActionEvent(delegate (object param)
+        ActionEnums.ActionID.RefreshGear.RegisterActionEvent(refresh_gear_event = delegate (object param)
         {
             RefreshGear((int)param);
         });
@@ -148,14 +150,8 @@ public class UIInventory : MonoBehaviour
     /// </summary>
     private void RemoveEvent()
     {
-        ActionEnums.ActionID.RefreshInventoryCount.RemoveActionEvent(delegate (object param)
-        {
-            RefreshInventory((TabInventoryId)param);
-        });
-        ActionEnums.ActionID.RefreshGear.RemoveActionEvent(delegate (object param)
-        {
-            RefreshGear((int)param);
-        });
+        ActionEnums.ActionID.RefreshInventoryCount.RemoveActionEvent(refresh_inventory_event);
+        ActionEnums.ActionID.RefreshGear.RemoveActionEvent(refresh_gear_event);
     }
     #endregion
     #region REFRESH

@@ -47,10 +47,10 @@ public class UIMessage : Singleton<UIMessage>
 
     public void EnableWarningBoss()
     {
-        // Reset to zero before DOComplete so a second warning restarts from nothing; DOComplete
-        // jumps any running tween to its end so the new grow is not fought by the old shrink.
-        panel_warning_boss.localScale = Vector.Vector3Zero;
+        // DOComplete jumps any running tween to its end so the new grow is not fought by the old
+        // shrink; the reset to zero comes after it, so a second warning restarts from nothing.
         panel_warning_boss.DOComplete();
+        panel_warning_boss.localScale = Vector.Vector3Zero;
         panel_warning_boss.DOScale(1f, 0.1f).SetEase(Ease.OutBack)
         .OnComplete(() =>
         {
@@ -142,7 +142,11 @@ public class UIMessage : Singleton<UIMessage>
         // after removal.
         Destroy(Singleton<Inventory>.Instance.targetGameObj.gameObject,0.1f);
         SaveGame.Save();
+        // A grow still running would set the open flag after the hide, so it ends first, and the
+        // flag goes down with the panel.
+        panel_information.DOComplete();
         transform_ui_information.gameObject.SetActive(false);
+        is_enabled_information = false;
         Singleton<Inventory>.Instance.DecreaseCountInventory(Singleton<Inventory>.Instance.GetTabId());
         //减少背包数量
 

@@ -42,6 +42,8 @@ public class UIPlay : MonoBehaviour
     /// </summary>
     private List<BoostDisplay> boost_display;
 
+    private System.Action<object> refresh_boost_event;
+
     #region BUILT IN
 
     private void Awake()
@@ -69,7 +71,7 @@ public class UIPlay : MonoBehaviour
     /// </summary>
     private void InitEvent()
     {
-        ActionEnums.ActionID.RefreshBoost.RegisterActionEvent(delegate (System.Object param)
+        ActionEnums.ActionID.RefreshBoost.RegisterActionEvent(refresh_boost_event = delegate (System.Object param)
         {
             EventBoost((int)param);
         });
@@ -80,10 +82,7 @@ public class UIPlay : MonoBehaviour
     /// </summary>
     private void RemoveEvent()
     {
-        ActionEnums.ActionID.RefreshBoost.RemoveActionEvent(delegate (System.Object param)
-        {
-            EventBoost((int)param);
-        });
+        ActionEnums.ActionID.RefreshBoost.RemoveActionEvent(refresh_boost_event);
     }
 
     /// <summary>

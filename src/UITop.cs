@@ -211,9 +211,9 @@ public class UITop : MonoBehaviour
         UpdateTextCoin(UserData.Instance.Coin);
         temp_coin = UserData.Instance.Coin;
         temp_target_coin = UserData.Instance.Coin;
-        // Clearing the flag ends a running coroutine's loop, and its final step then shows this
-        // same total.
-        is_coin_animation_running = false;
+        // No steps left ends a running coroutine's loop, and its final step then shows this same
+        // total. The flag stays up until then, so an add in the same frame only retargets it.
+        times_offset_coin = 0;
     }
 
     private void RefreshUIDiamond()
@@ -221,7 +221,7 @@ public class UITop : MonoBehaviour
         UpdateTextDiamond(UserData.Instance.Diamond);
         temp_diamond = UserData.Instance.Diamond;
         temp_target_diamond = UserData.Instance.Diamond;
-        is_diamond_animation_running = false;
+        times_offset_diamond = 0;
     }
 
     public Vector3 GetDiamondIconPosition()

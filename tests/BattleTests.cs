@@ -142,6 +142,15 @@ public class BattleTests : GameTest
         UserData.Instance.boosts[0] = new BoostData { id = id, value = 0.5f, time_remain = 0 };
         Post(ActionEnums.ActionID.RefreshBoost, id);
         Assert.Equal(0, Icons());
+
+        // After a reload the old HUD has let go of the event: only the new one shows the icon.
+        LoadingManagerExtension.ExecuteLoading(SceneEnum.SceneId.Scene_Dev);
+        Session.Wait(0.2f);
+        UserData.Instance.boosts[0] = new BoostData { id = id, value = 0.5f, time_remain = 60 };
+        Post(ActionEnums.ActionID.RefreshBoost, id);
+        Assert.Equal(0, Icons());
+        boosts = Named("Boosts").transform;
+        Assert.Equal(1, Icons());
     }
 
     [Fact]
@@ -278,6 +287,24 @@ public class BattleTests : GameTest
         PlatformSetting platform = PlatformSetting.Instance;
         Assert.Equal("(Singleton)PlatformSetting", platform.name);
         Assert.Same(platform, PlatformSetting.Instance);
+    }
+
+    [Fact]
+    public void Rule_a_killed_enemy_is_pooled_once_so_the_next_one_is_never_left_in_its_pool()
+    {
+        Session.Press("Start");
+        for (int i = 0; i < 60; i++)
+        {
+            GameManager.Instance.RemoveEnemy();
+            Session.Wait(0); // the next frame takes a new enemy
+            Transform enemy = Find<Enemy>().transform;
+            for (int id = 0; id < 10; id++)
+            {
+                Transform pooled = PoolGlobalExtension.GetPool(EnemiesEnum.GetPoolId(id), false);
+                Assert.NotSame(enemy, pooled);
+                PoolGlobalExtension.SetPool(EnemiesEnum.GetPoolId(id), pooled);
+            }
+        }
     }
 
     [Fact]

@@ -66,6 +66,15 @@ public class InventoryTests : GameTest
         Assert.Equal(string.Format(AppLanguages.Text_full_inventory, AppLanguages.Text_tab_names[1]), Toast);
         Assert.Equal("1/6", Text("CraftCount"));
         Assert.Equal("4/4", Text("WeaponSpace"));
+
+        // The worn weapon taken off into the full tab puts it past its cap; crafting still refuses.
+        Vector2 to = EmptyPoint();
+        Session.Drag(-3, 0, to.x, to.y);
+        Session.Wait(0.5f);
+        Assert.Equal("5/4", Text("WeaponSpace"));
+        Session.Press("Craft");
+        Assert.Equal("1/6", Text("CraftCount"));
+        Assert.Equal("5/4", Text("WeaponSpace"));
     }
 
     [Fact]
@@ -156,6 +165,13 @@ public class InventoryTests : GameTest
         Assert.Equal(3, off.GetLevel());
         AssertAt(to, off);
         Assert.Equal("4/4", Text("WeaponSpace"));
+
+        // The slot is empty now: dragging from it gives no item.
+        Session.Drag(-3, 0, 0, -5);
+        Session.Wait(0.5f);
+        Assert.Null(Item(4));
+        Assert.Equal(new[] { 2, 2, 1, 3 }, UserData.Instance.weapon_items);
+        Assert.Equal("4/4", Text("WeaponSpace"));
     }
 
     [Fact]
@@ -192,6 +208,18 @@ public class InventoryTests : GameTest
         Session.Press("Sell");
         Assert.Equal("装备出售", Text("SellLabel"));
         Assert.Null(Named("Selling"));
+
+        // An item sold while another's stats are still opening: the next tap opens stats again.
+        Vector2 first = Item(0).GetPosition(), second = Item(1).GetPosition();
+        Session.Tap(first.x, first.y);
+        Find<UIInventory>().SoldItem(); // the Sell button, with no frame between
+        Session.Tap(second.x, second.y);
+        Find<UIInventory>().SoldItem();
+        Session.Wait(0.5f);
+        Assert.Null(Named("Information"));
+        Session.Tap(first.x, first.y);
+        Session.Wait(0.2f);
+        Assert.NotNull(Named("Information"));
     }
 
     [Fact]
@@ -217,6 +245,14 @@ public class InventoryTests : GameTest
 
         Assert.Equal(new[] { "3/4", "3/4", "1/4", "4/4" },
             new[] { Text("WeaponSpace"), Text("ArmorSpace"), Text("ShieldSpace"), Text("TrinketSpace") });
+
+        // After a reload only the new panel follows the counts; the old one let go of its events.
+        Text old_label = Named("WeaponSpace").GetComponent<Text>();
+        LoadingManagerExtension.ExecuteLoading(SceneEnum.SceneId.Scene_Dev);
+        Session.Wait(0.2f);
+        DragItem(Item(0), Item(1).GetPosition());
+        Assert.Equal("2/4", Text("WeaponSpace"));
+        Assert.Equal("3/4", old_label.text);
     }
 
     [Fact]
