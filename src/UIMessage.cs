@@ -142,11 +142,10 @@ public class UIMessage : Singleton<UIMessage>
         // after removal.
         Destroy(Singleton<Inventory>.Instance.targetGameObj.gameObject,0.1f);
         SaveGame.Save();
-        // A grow still running would set the open flag after the hide, so it ends first, and the
-        // flag goes down with the panel.
+        // A grow still running would raise the open flag after the hide, so it ends first; then
+        // CloseMessage hides the panel and lowers the flag together.
         panel_information.DOComplete();
-        transform_ui_information.gameObject.SetActive(false);
-        is_enabled_information = false;
+        CloseMessage();
         Singleton<Inventory>.Instance.DecreaseCountInventory(Singleton<Inventory>.Instance.GetTabId());
         //减少背包数量
 
