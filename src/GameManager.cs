@@ -158,7 +158,7 @@ public class GameManager : Singleton<GameManager>
     }
 
     public bool isPauseAni;
-    int num;
+    int total_enemy_killed;
     private void Update()
     {
         // The enemy and the BG move left at speed_moving and the FG at half of it, so with a speed
@@ -254,15 +254,15 @@ public class GameManager : Singleton<GameManager>
     }
 
     /// <summary>
-    /// Kills are ignored once the counter is full. num is never reset, so it keeps counting across
-    /// levels.
+    /// Kills are ignored once the counter is full. total_enemy_killed is never reset, so it keeps
+    /// counting across levels.
     /// </summary>
     public void UpdateEnemyKilled(int value_added)
     {
         if (number_enemy_killed < max_enemy_each_lvl)
         {
             number_enemy_killed += value_added;
-            num += value_added;
+            total_enemy_killed += value_added;
 
             if (number_enemy_killed >= max_enemy_each_lvl)
             {
@@ -275,9 +275,9 @@ public class GameManager : Singleton<GameManager>
                 }
                 else
                 {
-                    // With max 10 and the tutorial done, num reaches 20 when the bar fills on the
-                    // second level, so the tutorial runs again.
-                    if(num >= max_enemy_each_lvl +2)
+                    // With max 10 and the tutorial done, total_enemy_killed reaches 20 when the bar
+                    // fills on the second level, so the tutorial runs again.
+                    if(total_enemy_killed >= max_enemy_each_lvl +2)
                     {
                         TutorialManagerExtension.ExecuteTutorial(TutorialEnums.TutorialId.HowToCallBoss);
                     }

@@ -253,10 +253,10 @@ public class Inventory : Singleton<Inventory>
         {
             case TabInventoryId.Weapons:
 
-                Vector2 pos4 = hold_node.GetPosition();
+                Vector2 hold_position_weapons = hold_node.GetPosition();
                 for (var i = 0; i < weapons.Count; i++)
                 {
-                    if (pos4.Equals(weapons[i].GetPosition()))
+                    if (hold_position_weapons.Equals(weapons[i].GetPosition()))
                     {
                         targetGameObj = weapons[i];
                         return;
@@ -266,10 +266,10 @@ public class Inventory : Singleton<Inventory>
                 break;
             case TabInventoryId.Armor:
 
-                Vector2 pos = hold_node.GetPosition();
+                Vector2 hold_position_armor = hold_node.GetPosition();
                 for (var i = 0; i < armor.Count; i++)
                 {
-                    if (pos.Equals(armor[i].GetPosition()))
+                    if (hold_position_armor.Equals(armor[i].GetPosition()))
                     {
                         targetGameObj = armor[i];
                         return;
@@ -279,10 +279,10 @@ public class Inventory : Singleton<Inventory>
                 break;
             case TabInventoryId.Shield:
 
-                Vector2 pos2 = hold_node.GetPosition();
+                Vector2 hold_position_shield = hold_node.GetPosition();
                 for (var i = 0; i < shield.Count; i++)
                 {
-                    if (pos2.Equals(shield[i].GetPosition()))
+                    if (hold_position_shield.Equals(shield[i].GetPosition()))
                     {
                         targetGameObj = shield[i];
                         return;
@@ -292,10 +292,10 @@ public class Inventory : Singleton<Inventory>
                 break;
             case TabInventoryId.Trinket:
 
-                Vector2 pos3 = hold_node.GetPosition();
+                Vector2 hold_position_trinket = hold_node.GetPosition();
                 for (var i = 0; i < trinket.Count; i++)
                 {
-                    if (pos3.Equals(trinket[i].GetPosition()))
+                    if (hold_position_trinket.Equals(trinket[i].GetPosition()))
                     {
                         targetGameObj = trinket[i];
                         return;
@@ -408,24 +408,24 @@ public class Inventory : Singleton<Inventory>
                     // before the merge.
                     int target_level = target_node.GetLevel();
                     int hold_level = hold_node.GetLevel();
-                    int hold_4d_index = hold_node.GetIndex();
-                    int target_4d_index = target_node.GetIndex();
+                    int hold_index = hold_node.GetIndex();
+                    int target_index = target_node.GetIndex();
 
                     // A merge needs two different nodes of the same level. If the level is below
                     // the tab's configured maximum, the target rises one level and the held node
                     // returns to the pool. At or above the maximum the drop is refused and the
                     // held item slides back.
-                    if (target_level == hold_level && hold_4d_index != target_4d_index)
+                    if (target_level == hold_level && hold_index != target_index)
                     {
                         // Get max level
-                        bool is_max_four_level = true;
+                        bool is_max_level = true;
                         switch (tab_inventory_id)
                         {
                             case TabInventoryId.Armor:
                                 if (target_level <
                                     GameConfig.Instance.max_armor_level)
                                 {
-                                    is_max_four_level = false;
+                                    is_max_level = false;
                                 }
 
                                 break;
@@ -433,7 +433,7 @@ public class Inventory : Singleton<Inventory>
                                 if (target_level <
                                     GameConfig.Instance.max_trinket_level)
                                 {
-                                    is_max_four_level = false;
+                                    is_max_level = false;
                                 }
 
                                 break;
@@ -441,7 +441,7 @@ public class Inventory : Singleton<Inventory>
                                 if (target_level <
                                     GameConfig.Instance.max_shield_level)
                                 {
-                                    is_max_four_level = false;
+                                    is_max_level = false;
                                 }
 
                                 break;
@@ -449,7 +449,7 @@ public class Inventory : Singleton<Inventory>
                                 if (target_level <
                                     GameConfig.Instance.max_weapons_level)
                                 {
-                                    is_max_four_level = false;
+                                    is_max_level = false;
                                 }
 
                                 break;
@@ -458,7 +458,7 @@ public class Inventory : Singleton<Inventory>
                         Vector2 position_hold = hold_node.GetPosition();
                         Vector2 position_target = target_node.GetPosition();
 
-                        if (!is_max_four_level)
+                        if (!is_max_level)
                         {
                             // Input stays blocked until the scale-up tween below finishes. If that
                             // tween never completes, is_ready stays false and the screen ignores

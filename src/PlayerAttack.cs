@@ -60,15 +60,15 @@ public class PlayerAttack : PlayerState
         var realDamage = Singleton<AppManager>.Instance.GetRealDamage(this.param.GetDamage(),this.enemy.GetDef());
         
         //logic leech life
-        float valueLeechLord = this.param.GetLeechLifeValue()*realDamage;
+        float valueLeechLife = this.param.GetLeechLifeValue()*realDamage;
         // logic critical rate
-        int damagae_critical = Singleton<AppManager>.Instance.GetDamageWithCritical(realDamage,this.param.GetCriticalRate(),this.param.GetCriticalDmg());
+        int damage_critical = Singleton<AppManager>.Instance.GetDamageWithCritical(realDamage,this.param.GetCriticalRate(),this.param.GetCriticalDmg());
         
         // Leech uses damage before the critical roll, so crits never add healing: 0.1 leech on 40
         // damage heals 4.
-        this.param.DoRecoverHp(valueLeechLord);
+        this.param.DoRecoverHp(valueLeechLife);
 
-        this.enemy.DoHit(damagae_critical);
+        this.enemy.DoHit(damage_critical);
 
         if (enemy.IsEmptyHP()){
             this.enemy.DoDie();
@@ -90,13 +90,13 @@ public class PlayerAttack : PlayerState
         GameManager.Instance.InitFx(PoolEnums.PoolFxId.fx_hit,positionEnemy);
         // Zero damage shows block text; a critical shows only when it changed the damage.
         if(realDamage != 0){
-            if (damagae_critical != realDamage)
+            if (damage_critical != realDamage)
             {
-                GameManager.Instance.InitDamageNumber(positionEnemy,string.Format(AppLanguages.Text_critical_damage, damagae_critical.ToString()));
+                GameManager.Instance.InitDamageNumber(positionEnemy,string.Format(AppLanguages.Text_critical_damage, damage_critical.ToString()));
             }
             else
             {
-                GameManager.Instance.InitDamageNumber(positionEnemy,damagae_critical.ToString());
+                GameManager.Instance.InitDamageNumber(positionEnemy,damage_critical.ToString());
             }
         }
         else{

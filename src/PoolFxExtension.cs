@@ -33,11 +33,11 @@ public static class PoolFxExtension
     /// <summary>
     /// Remove Pool Register
     /// </summary>
-    public static void RemoverPoolExtension(PoolRegister remover)
+    public static void RemovePoolExtension(PoolRegister register)
     {
         if (Singleton<PoolFx>.InstanceAwake() == null)
             return;
-        Singleton<PoolFx>.Instance.RemovePoolExtension(remover);
+        Singleton<PoolFx>.Instance.RemovePoolExtension(register);
     }
 
 

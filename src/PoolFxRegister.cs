@@ -34,7 +34,7 @@ public class PoolFxRegister : PoolRegister
 
 	protected override void OnDestroy()
 	{
-		PoolFxExtension.RemoverPoolExtension(this);
+		PoolFxExtension.RemovePoolExtension(this);
 		RemovePoolKey();
 	}
 

@@ -33,11 +33,11 @@ public static class PoolGlobalExtension
     /// <summary>
     /// Remove Pool Register
     /// </summary>
-    public static void RemoverPoolExtension(PoolRegister remover)
+    public static void RemovePoolExtension(PoolRegister register)
     {
         if (Singleton<PoolGlobal>.InstanceAwake() == null)
             return;
-        Singleton<PoolGlobal>.Instance.RemovePoolExtension(remover);
+        Singleton<PoolGlobal>.Instance.RemovePoolExtension(register);
     }
 
 

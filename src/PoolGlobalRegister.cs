@@ -34,7 +34,7 @@ public class PoolGlobalRegister : PoolRegister
 
 	protected override void OnDestroy()
 	{
-		PoolGlobalExtension.RemoverPoolExtension(this);
+		PoolGlobalExtension.RemovePoolExtension(this);
 		RemovePoolKey();
 	}
 

@@ -25,9 +25,9 @@ public class SceneInstance : MonoBehaviour
         BuildSetting.Instance.IsShowCopyrightEvent -= ChangeCopyright;
     }
 
-    private void ChangeCopyright(bool obj)
+    private void ChangeCopyright(bool is_show)
     {
-        copyright.SetActive(obj);
+        copyright.SetActive(is_show);
     }
 
     private void Start()

@@ -222,9 +222,9 @@ public class UIBottom : MonoBehaviour
         SoundManagerExtension.PlayAudioSound(AudioEnums.SoundId.Fx_Touch_Button);
     }
 
-    public void ShowAndHideButton(bool obj)
+    public void ShowAndHideButton(bool is_show)
     {
-        if (!obj) {
+        if (!is_show) {
             // With a dialog open the diamond counter sits 308 units left of the coin counter;
             // closing restores the stored position.
             dimondPos.anchoredPosition = coinPos.anchoredPosition;
@@ -236,23 +236,23 @@ public class UIBottom : MonoBehaviour
         }
         if (BuildSetting.Instance.showMoreGame)
         {
-            moreGameButton.SetActive(obj);
+            moreGameButton.SetActive(is_show);
         }
         // When "StopPlayerAni" is 0 or unset, the restore button is toggled; otherwise UIGame
         // handles the start and gift buttons.
         if (PlayerPrefs.GetInt("StopPlayerAni").Equals(0))
         {
-            restoreButton.SetActive(obj);
+            restoreButton.SetActive(is_show);
         }
         else
         {
-            Singleton<UIGame>.Instance.DisplayStartOrHideGiftButton(obj);
+            Singleton<UIGame>.Instance.DisplayStartOrHideGiftButton(is_show);
         }
     }
 
-    public void ShowOrHideMoreGame(bool obj)
+    public void ShowOrHideMoreGame(bool is_show)
     {
         if (!BuildSetting.Instance.showMoreGame) return;
-        moreGameButton.SetActive(obj);
+        moreGameButton.SetActive(is_show);
     }
 }

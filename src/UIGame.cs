@@ -119,11 +119,11 @@ public class UIGame : Singleton<UIGame>
 
     void RefreshFightingCapacity()
     {
-        PlayerStats i = GameManager.Instance.GetPlayer().GetStateWithAbility();
+        PlayerStats stats = GameManager.Instance.GetPlayer().GetStateWithAbility();
         totalLevel = m_WeaponsLevel + m_ArmorsLevel + m_ShieldLevel + m_TrinketLevel;
         // Square terms grow fast: block_change 0.5 gives (0.25*100)^2 = 625. spd is based at 1 so
         // normal speed adds nothing. Armor level 0 skips the hp term to avoid dividing by zero.
-        value = (int)(i.max_dmg * 5 + i.def * 5 + Math.Pow(Math.Pow(i.block_change, 2) * 100, 2) + Math.Pow((i.leech_life * 50),2) + Math.Pow(i.crit_rate * 50,2) + Math.Pow(i.crit_damage * 5,2) + Math.Pow((i.spd-1) * 10, 2) + (m_ArmorsLevel <= 0 ? 0 : (int)(i.hp / m_ArmorsLevel)) + totalLevel * 100);
+        value = (int)(stats.max_dmg * 5 + stats.def * 5 + Math.Pow(Math.Pow(stats.block_change, 2) * 100, 2) + Math.Pow((stats.leech_life * 50),2) + Math.Pow(stats.crit_rate * 50,2) + Math.Pow(stats.crit_damage * 5,2) + Math.Pow((stats.spd-1) * 10, 2) + (m_ArmorsLevel <= 0 ? 0 : (int)(stats.hp / m_ArmorsLevel)) + totalLevel * 100);
         // Capped at 999999 so the label stays a fixed width.
         value = value >= 999999 ? 999999 : value;
         m_FightingCapacityText.text = string.Format("战斗力：{0}", value);

@@ -99,11 +99,11 @@ public class UITop : MonoBehaviour
     /// <summary>
     /// 判断是否开始游戏
     /// </summary>
-    public void JudgeStartGame(int num, bool enabled)
+    public void JudgeStartGame(int stop_player_ani, bool enabled)
     {
         // This stores 1 before the first start (called from Start) and 0 once the game has
         // started.
-        PlayerPrefs.SetInt("StopPlayerAni", num);
+        PlayerPrefs.SetInt("StopPlayerAni", stop_player_ani);
         Singleton<UIGame>.Instance.DisplayStartOrHideGiftButton(enabled);
         restoreButton.SetActive(!enabled);
         // The buttons are already updated, so a missing Player only skips stopping the sound.
