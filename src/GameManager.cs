@@ -145,8 +145,7 @@ public class GameManager : Singleton<GameManager>
     {
         action_refresh_ability = (param) =>
         {
-            int ability_id = (int)param;
-            RefreshHeroSkill(ability_id);
+            RefreshHeroSkill((int)param);
         };
         ActionExtension.RegisterActionEvent(ActionEnums.ActionID.RefreshAbility, action_refresh_ability);
     }
@@ -618,7 +617,7 @@ public class GameManager : Singleton<GameManager>
             ADInterface.Instance.SendADEvent(ADType.CPAD, ADSpot.Fail);//开始转场前显示广告
         }
 
-        yield return Timing.WaitForSeconds(1f);
+        yield return Timing.WaitForSeconds(VariablesEnums.WaitForSeconds);
 
         mask.gameObject.SetActive(false);
         Singleton<Tutorial>.Instance.gameObject.SetActive(true);
@@ -673,7 +672,7 @@ public class GameManager : Singleton<GameManager>
         OnUpdate?.Invoke(time);
         while (time > 0)
         {
-            yield return Timing.WaitForSeconds(1f);
+            yield return Timing.WaitForSeconds(VariablesEnums.WaitForSeconds);
 
             time--;
             OnUpdate?.Invoke(time);

@@ -564,8 +564,7 @@ public class Inventory : Singleton<Inventory>
                         hold_node = null;
 
 
-                        Transform transform_target = target_node.transform;
-                        Helper.FxMoveNode(position_hold, transform_target, () =>
+                        Helper.FxMoveNode(position_hold, target_node.transform, () =>
                         {
                             if (Instance == null)
                             {
@@ -1605,32 +1604,28 @@ public class Inventory : Singleton<Inventory>
             case TabInventoryId.Weapons:
                 if (weapons.Count > 0)
                 {
-                    INode node = weapons[UnityEngine.Random.Range(0, weapons.Count)];
-                    return node.GetPosition();
+                    return weapons[UnityEngine.Random.Range(0, weapons.Count)].GetPosition();
                 }
 
                 break;
             case TabInventoryId.Armor:
                 if (armor.Count > 0)
                 {
-                    INode node = armor[UnityEngine.Random.Range(0, armor.Count)];
-                    return node.GetPosition();
+                    return armor[UnityEngine.Random.Range(0, armor.Count)].GetPosition();
                 }
 
                 break;
             case TabInventoryId.Shield:
                 if (shield.Count > 0)
                 {
-                    INode node = shield[UnityEngine.Random.Range(0, shield.Count)];
-                    return node.GetPosition();
+                    return shield[UnityEngine.Random.Range(0, shield.Count)].GetPosition();
                 }
 
                 break;
             case TabInventoryId.Trinket:
                 if (trinket.Count > 0)
                 {
-                    INode node = trinket[UnityEngine.Random.Range(0, trinket.Count)];
-                    return node.GetPosition();
+                    return trinket[UnityEngine.Random.Range(0, trinket.Count)].GetPosition();
                 }
 
                 break;

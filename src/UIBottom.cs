@@ -54,8 +54,9 @@ public class UIBottom : MonoBehaviour
         ActionExtension.RegisterActionEvent(ActionEnums.ActionID.RefreshGear, refresh_gear_event = (object param) => {
             RefreshGear((int)param);
         });
-        // Applies gear 1 once at start, since the event may not fire before the first craft cycle.
-        RefreshGear(1);
+        // Applies the craft cool-down gear once at start, since the event may not fire before the
+        // first craft cycle.
+        RefreshGear((int)GearEnum.GearId.DecreaseCraftCoolDown);
     }
 
     private void RemoveEvent() {
@@ -63,11 +64,11 @@ public class UIBottom : MonoBehaviour
     }
 
     /// <summary>
-    /// Only gear 1 changes craft time: it cuts a fraction of the base time, e.g. 10 s base with
-    /// value 0.2 gives 8 s per item.
+    /// Only the craft cool-down gear changes craft time: it cuts a fraction of the base time, e.g.
+    /// 10 s base with value 0.2 gives 8 s per item.
     /// </summary>
     private void RefreshGear(int gear_id) {
-        if (gear_id == 1) {
+        if (gear_id == (int)GearEnum.GearId.DecreaseCraftCoolDown) {
             Contains.time_craft_reduced = GameConfig.Instance.max_time_craft * UserData.Instance.GetValueGear(gear_id);
             max_time_craft = GameConfig.Instance.max_time_craft - Contains.time_craft_reduced;
             // Clamp so a shorter cycle takes effect now instead of finishing the longer countdown.

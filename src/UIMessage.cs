@@ -172,7 +172,7 @@ public class UIMessage : Singleton<UIMessage>
         DisplayMessage("出售成功," + "获得" + (10 * lvl * lvl) + "金币");
         // isPress is cleared half a second later, which keeps repeated presses from selling again
         // straight away.
-        Invoke(nameof(ResetPress), 0.5f);
+        Invoke(nameof(ResetPress), VariablesEnums.WaitForHalfSeconds);
 
     }
 

@@ -161,7 +161,7 @@ public class UIPlay : MonoBehaviour
         {
             // DOComplete finishes any running fill tween first, so rapid updates do not overlap.
             img_lvl_process_bar.DOComplete();
-            img_lvl_process_bar.DOFillAmount((float)value / max_value, 0.2f);
+            img_lvl_process_bar.DOFillAmount((float)value / max_value, VariablesEnums.FillAmountDurationFade);
         }
         else
         {

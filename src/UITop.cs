@@ -281,8 +281,7 @@ public class UITop : MonoBehaviour
     public void InteractDiamonds()
     {
         // The shop opens only if it is not already open.
-        var result = DialogExtension.IsDialogEnabled(DialogEnum.DialogId.Shop);
-        if (!result)
+        if (!DialogExtension.IsDialogEnabled(DialogEnum.DialogId.Shop))
         {
             DialogExtension.RefreshDialog();
             DialogExtension.EnableDialog(DialogEnum.DialogId.Shop);
@@ -292,8 +291,7 @@ public class UITop : MonoBehaviour
 
     public void InteractCoins()
     {
-        var result = DialogExtension.IsDialogEnabled(DialogEnum.DialogId.Shop);
-        if (!result)
+        if (!DialogExtension.IsDialogEnabled(DialogEnum.DialogId.Shop))
         {
             DialogExtension.RefreshDialog();
             DialogExtension.EnableDialog(DialogEnum.DialogId.Shop);
