@@ -374,7 +374,7 @@ public class BattleTests : GameTest
     }
 }
 
-/// <summary>Job 11: a shield to block, a critical rate to see criticals and every kill dropping coins.</summary>
+/// <summary>A shield to block, a critical rate to see criticals and every kill dropping coins.</summary>
 public class FightTests : GameTest
 {
     public FightTests() : base(data =>
@@ -486,7 +486,7 @@ public class HighLevelTests : GameTest
     }
 }
 
-/// <summary>Job 13: a hero that kills fast fills the bar.</summary>
+/// <summary>A hero that kills fast fills the bar.</summary>
 public class BossTests : GameTest
 {
     public BossTests() : base(data =>
@@ -552,7 +552,7 @@ public class FightingCapacityFormulaTests : GameTest
     }
 }
 
-/// <summary>Job 26: a screen with a notch top and bottom.</summary>
+/// <summary>A screen with a notch top and bottom.</summary>
 public class SafeZoneTests : GameTest
 {
     public SafeZoneTests() : base(_ => Screen.safeArea = new Rect(0, 96, 1080, 1728)) { }
